@@ -79,6 +79,18 @@ public class GUIManager_Main : GUIManager
 
 	void CalculeRects()
 	{
+		GUI_MainMenu_Start = CalculeRectTo(GUI_MainMenu_Start);
+		GUI_MainMenu_Title = CalculeRectTo(GUI_MainMenu_Title);
+		GUI_MainMenu_Settings = CalculeRectTo(GUI_MainMenu_Settings);
+		GUI_MainMenu_More = CalculeRectTo(GUI_MainMenu_More);
+		GUI_MainMenu_Leaderboard = CalculeRectTo(GUI_MainMenu_Leaderboard);
+		GUI_Settings_Rate = CalculeRectTo(GUI_Settings_Rate);
+		GUI_Settings_Instruc = CalculeRectTo(GUI_Settings_Instruc);
+		GUI_Settings_Back = CalculeRectTo(GUI_Settings_Back);
+		GUI_GameOver_Back = CalculeRectTo(GUI_GameOver_Back);
+		GUI_TutorialButton = CalculeRectTo(GUI_TutorialButton);
+		GUI_GameOver_AdLink = CalculeRectTo(GUI_GameOver_AdLink);
+		GUI_Ammo_Count = CalculeRectTo(GUI_Ammo_Count);
 	}
 
     void Reset()
@@ -87,6 +99,10 @@ public class GUIManager_Main : GUIManager
         gamePlay.SetActive(false);
         gameOver.SetActive(false);
         pauseMenu.SetActive(false);
+        GUI_Settings.enabled = false;
+        GUI_Settings_MUSICON.enabled = false;
+        GUI_Settings_MUSICOFF.enabled = false;
+        GUI_Tutorial.enabled = false;
     }
 
 	void Update()
