@@ -6,4 +6,6 @@ Host.Setup(args.Length > 0 ? args[0] : "playerprefs.txt");
 Console.WriteLine(Host.Status());
 string line;
 while ((line = Console.ReadLine()) != null)
-	if (line.Trim().Length > 0) Console.WriteLine(Host.Do(line));
+	if (line.Trim().Length > 0)
+		try { Console.WriteLine(Host.Do(line)); }
+		catch (Exception e) { Console.WriteLine("error: " + e.Message); }

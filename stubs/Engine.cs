@@ -185,7 +185,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, timer and input: a fresh start of the program.</summary>
 		public static void Reset()
 		{
-			objects.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); touching.Clear(); scenes.Clear();
+			foreach (GameObject g in objects.ToList()) Kill(g);
+			routines.Clear(); invokes.Clear(); destroys.Clear(); touching.Clear(); scenes.Clear();
 			scene = -1;
 			pendingScene = null;
 			Time.time = 0f;
