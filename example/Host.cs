@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -56,9 +57,10 @@ public static class Host
 		return new Vector2(r.x + r.width / 2f, r.y + r.height / 2f);
 	}
 
-	public static T Find<T>() where T : Component { return Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(); }
+	/// <summary>The live components of that type that pass the test.</summary>
+	public static List<T> All<T>(Func<T, bool> which) where T : Component { return Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(which).ToList(); }
 
-	static int Count<T>(Func<T, bool> which) where T : Component { return Object.FindObjectsOfType(typeof(T)).Cast<T>().Count(which); }
+	public static T Find<T>() where T : Component { return All<T>(c => true).FirstOrDefault(); }
 
 	public static string Status()
 	{
@@ -80,10 +82,10 @@ public static class Host
 			"score=" + (gui ? gui.scoreText.text : "-"),
 			"best=" + (gui ? gui.bestScoreText.text : "-"),
 			"x=" + (player ? player.transform.position.x.ToString("0.00", Inv) : "-"),
-			"enemies=" + Count<Enemy>(e => e.isActive),
-			"pickups=" + Count<PowerUp>(p => p.isActive),
-			"lasers=" + Count<LaserMovement>(l => true),
-			"lamps=" + Count<Lamppost>(l => l.slight.enabled),
+			"enemies=" + All<Enemy>(e => e.isActive).Count,
+			"pickups=" + All<PowerUp>(p => p.isActive).Count,
+			"lasers=" + All<LaserMovement>(l => true).Count,
+			"lamps=" + All<Lamppost>(l => l.slight.enabled).Count,
 			"music=" + (!sound ? "-" : sound.menuMusic.isPlaying ? "menu" : sound.levelMusic.isPlaying ? "level" : "off"),
 			"ads=" + Appodeal.shows);
 	}

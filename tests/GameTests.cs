@@ -34,11 +34,15 @@ public class GameTests : IDisposable
 	Dictionary<string, string> Menu(params string[] more) { return Play(new[] { "wait 0.6" }.Concat(more).ToArray()); }
 	Dictionary<string, string> Round(params string[] more) { return Menu(new[] { "tap MainMenu_Start" }.Concat(more).ToArray()); }
 
-	static List<T> All<T>(Func<T, bool> which) where T : Component { return Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(which).ToList(); }
+	// Every third call places a pickup: the first is a coin, here in front of the car.
+	static void PlaceCoin()
+	{
+		for (int i = 0; i < 3; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
+	}
 
 	static void Take(string pickup)
 	{
-		All<PowerUp>(p => !p.isActive && p.name == pickup + "Pickup")[0].Activate(Vector3.zero);
+		Host.All<PowerUp>(p => !p.isActive && p.name == pickup + "Pickup")[0].Activate(Vector3.zero);
 	}
 
 	static void RunUntilCrash()
@@ -115,7 +119,7 @@ public class GameTests : IDisposable
 	public void Job06_WavesComeInTheirLanesAndAreParkedBehind()
 	{
 		Round("press RightArrow", "wait 2.1");
-		List<Enemy> wave = All<Enemy>(e => e.isActive);
+		List<Enemy> wave = Host.All<Enemy>(e => e.isActive);
 		Assert.NotEmpty(wave);
 		Assert.All(wave, e => Assert.Contains(e.transform.position.x, new[] { -3f, 0f, 3f }));
 		Assert.All(wave, e => Assert.InRange(e.transform.position.z, 35f, 40f));
@@ -130,7 +134,7 @@ public class GameTests : IDisposable
 	public void Job07_PickupsGiveCoinsAndBulletsAndGoBack()
 	{
 		Round();
-		for (int i = 0; i < 3; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
+		PlaceCoin();
 		var s = Play("wait 0.5");
 		Assert.Equal(("25", "35", "0"), (s["coins"], s["ammo"], s["pickups"]));
 		Assert.Contains("Sound coin", log.ToString());
@@ -157,7 +161,7 @@ public class GameTests : IDisposable
 	public void Job09_AnEnemyBlastsOnTheHitAfterItsLives()
 	{
 		Round();
-		Enemy enemy = All<Enemy>(e => !e.isActive)[0];
+		Enemy enemy = Host.All<Enemy>(e => !e.isActive)[0];
 		enemy.Activate(new Vector3(0f, 0f, 30f), 0f);
 		var s = Play("tap Ammo", "tap Ammo", "tap Ammo", "wait 1");
 		Assert.Equal(("0", "0"), (s["coins"], s["lasers"]));
@@ -175,14 +179,14 @@ public class GameTests : IDisposable
 	public void Job10_ACrashLeavesAWreckSavesTheScoreAndEndsTheRound()
 	{
 		Round();
-		for (int i = 0; i < 3; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
+		PlaceCoin();
 		RunUntilCrash();
 		Transform wreck = Host.Find<RagDestruction>().transform;
 		float x = wreck.position.x;
 		Play("wait 0.2");
 		Assert.True(wreck.position.x > x + 2f);
 		Assert.Equal(wreck.position, Host.Find<Projetor>().transform.position);
-		Assert.All(All<Enemy>(e => e.isActive), e => Assert.True(e.speedAcceleration < 0f));
+		Assert.All(Host.All<Enemy>(e => e.isActive), e => Assert.True(e.speedAcceleration < 0f));
 		Assert.Contains("score_0=25", File.ReadAllText(prefs));
 		var s = Play("wait 1");
 		Assert.Equal(("GAMEOVER", "gameOver", "25", "25"), (s["main"], s["panels"], s["score"], s["best"]));
@@ -192,7 +196,7 @@ public class GameTests : IDisposable
 	public void Job11_GameOverGoesBackAndTheNextRoundIsFresh()
 	{
 		Round();
-		for (int i = 0; i < 3; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
+		PlaceCoin();
 		Play("wait 6", "tap MainMenu_Leaderboard");
 		Assert.Contains("ShowLeaderboardUI", log.ToString());
 		var s = Play("tap GameOver_Back");
@@ -238,7 +242,7 @@ public class GameTests : IDisposable
 		Assert.True(Preferences.Instance.fxEnabled);
 		Assert.Equal(new[] { 0, 0, 0 }, Preferences.Instance.score);
 		Play("tap MainMenu_Start");
-		for (int i = 0; i < 3; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
+		PlaceCoin();
 		Play("wait 6", "tap GameOver_Back", "tap MainMenu_Settings", "tap Settings_FXON", "tap Settings_MUSICON");
 		Host.Setup(prefs);
 		Assert.Equal("off", Menu()["music"]);
@@ -254,17 +258,12 @@ public class GameTests : IDisposable
 		Assert.True(road.mesh.material.mainTextureOffset.y < 0f);
 		Assert.Contains(road.o_left, c => c.isActive && c.transform.position.x == -8.5f);
 		Assert.NotEqual("0", s["lamps"]);
-		Transform post = All<Lamppost>(l => l.slight.enabled)[0].transform;
+		Transform post = Host.All<Lamppost>(l => l.slight.enabled)[0].transform;
 		float z = post.position.z;
 		Play("wait 0.1");
-		Assert.Equal((8.5f, z - 25f), (post.position.x, post.position.z), new Near());
+		Assert.Equal(8.5f, post.position.x, 0.01f);
+		Assert.Equal(z - 25f, post.position.z, 0.01f);
 		Assert.Equal("0", Play("tap Pause")["lamps"]);
-	}
-
-	class Near : IEqualityComparer<(float, float)>
-	{
-		public bool Equals((float, float) a, (float, float) b) { return Math.Abs(a.Item1 - b.Item1) < 0.01f && Math.Abs(a.Item2 - b.Item2) < 0.01f; }
-		public int GetHashCode((float, float) a) { return 0; }
 	}
 
 	[Fact]
@@ -311,7 +310,7 @@ public class GameTests : IDisposable
 	public void AddOns_OnlyEveryThirdCallPlacesAndAmmoFollowsEightCoins()
 	{
 		Menu();
-		Func<string, int> placed = kind => All<PowerUp>(p => p.isActive && p.name == kind + "Pickup").Count;
+		Func<string, int> placed = kind => Host.All<PowerUp>(p => p.isActive && p.name == kind + "Pickup").Count;
 		for (int i = 0; i < 2; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
 		Assert.Equal(0, placed("Coin"));
 		for (int i = 0; i < 22; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
@@ -327,15 +326,15 @@ public class GameTests : IDisposable
 		var lanes = new List<string>();
 		for (int i = 0; i < 30; i++)
 		{
-			List<Enemy> before = All<Enemy>(e => e.isActive);
+			List<Enemy> before = Host.All<Enemy>(e => e.isActive);
 			LevelManager.Instance.createCars();
-			lanes.Add(string.Join(",", All<Enemy>(e => e.isActive).Except(before).Select(e => e.transform.position.x)));
+			lanes.Add(string.Join(",", Host.All<Enemy>(e => e.isActive).Except(before).Select(e => e.transform.position.x)));
 		}
 		Assert.All(lanes.Zip(lanes.Skip(1)), pair => Assert.NotEqual(pair.First, pair.Second));
 		Player.Instance.Coins = 5000;
-		List<Enemy> slow = All<Enemy>(e => e.isActive);
+		List<Enemy> slow = Host.All<Enemy>(e => e.isActive);
 		LevelManager.Instance.createCars();
-		Assert.All(All<Enemy>(e => e.isActive).Except(slow), e => Assert.True(e.speedAcceleration > 40f));
+		Assert.All(Host.All<Enemy>(e => e.isActive).Except(slow), e => Assert.True(e.speedAcceleration > 40f));
 		Assert.True(LevelManager.Instance.spawntimer < 0.2f);
 	}
 
