@@ -176,6 +176,7 @@ public static class Host
 		events.Place(Obj("Home", gui.pauseMenu), new Rect(500, 50, 300, 150), main.Home);
 		events.Place(Obj("Pause", gui.gamePlay), new Rect(1800, 1350, 200, 150), level.Return);
 		events.Place(Obj("Ammo", gui.gamePlay), new Rect(1700, 50, 300, 200));
+		events.Place(gui.coinText.gameObject, new Rect(100, 1350, 300, 150));
 	}
 
 	static GUITexture Texture(string name, Rect inset)

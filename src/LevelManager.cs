@@ -148,8 +148,8 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only every third call spawns anything. Nine coins in a row push addon to 9, which yields
-	/// ammo, and twelve would yield a sack, each resetting addon to 0.
+	/// Only every third call spawns anything. Eight coins push addon to 8, which yields ammo and
+	/// moves it to 9; three more coins push it to 12, which yields a sack and resets addon to 0.
 	/// </summary>
 	public void CallAddOn(Vector3 position){
 		addcall++;
@@ -175,7 +175,7 @@ public class LevelManager : MonoBehaviour {
 					sacks [index].Activate (position);
 			}
 			addon = 0;
-		}else if(addon >= 8){
+		}else if(addon == 8){
 			hasCreated = false;
 			for(index = 0; index < ammo.Count;index++){
 				if(!ammo[index].isActive){
@@ -193,7 +193,7 @@ public class LevelManager : MonoBehaviour {
 				index = ammo.Count-1;
 				ammo [index].Activate (position);
 			}
-			addon = 0;
+			addon++;
 		}else{
 			hasCreated = false;
 			for(index = 0; index < coins.Count;index++){

@@ -17,10 +17,10 @@ public class Player : MonoBehaviour , IPointerDownHandler, IPointerEnterHandler 
 	public float torqueAcceleration = 32f;
 	private Vector3 linearVector;
 	/// <summary>
-	/// Unity forbids reading Time.time in a field initialiser; the value is replaced in Update
-	/// after three seconds.
+	/// Unity forbids reading Time.time in a field initialiser; the value is set in Update on the
+	/// first frame.
 	/// </summary>
-	private float resetTimer = Time.time + 3;
+	private float resetTimer;
 
 	public float maxrotor = 10f;
 	public float limit = 4.5f;
@@ -77,7 +77,7 @@ public class Player : MonoBehaviour , IPointerDownHandler, IPointerEnterHandler 
 					
 					// A shot fires only when the first touch begins over the UI element named
 					// "Ammo".
-					if (EventSystem.current.IsPointerOverGameObject (Input.GetTouch (0).fingerId) && (EventSystem.current.currentSelectedGameObject).name == "Ammo" && shotsFired < 10 && bulletsperClip>0) {
+					if (EventSystem.current.IsPointerOverGameObject (Input.GetTouch (0).fingerId) && EventSystem.current.currentSelectedGameObject != null && (EventSystem.current.currentSelectedGameObject).name == "Ammo" && shotsFired < 10 && bulletsperClip>0) {
 						Vector3 temp = new Vector3 (transform.position.x,transform.position.y,transform.position.z + transform.localScale.z/2);
 						GameObject tempcube = Instantiate (laser, temp,Quaternion.identity) as GameObject;
 						shotsFired++;
@@ -154,7 +154,7 @@ public class Player : MonoBehaviour , IPointerDownHandler, IPointerEnterHandler 
 		Coins += 15;
 	}
 	public void PlayCarSound(){
-		if(Preferences.Instance.musicEnabled){
+		if(Preferences.Instance.musicEnabled && !motor_sound.isPlaying){
 			motor_sound.Play();
 		}
 	

@@ -58,8 +58,8 @@ public class Road : MonoBehaviour {
 				timer = 0;
 			}
 			mesh.material.mainTextureOffset -= new Vector2 (0, speedRoll * Time.deltaTime);
-			if (mesh.material.mainTextureOffset.y > 10f) {
-				mesh.material.mainTextureOffset -= new Vector2 (0, 0);
+			if (mesh.material.mainTextureOffset.y < -10f) {
+				mesh.material.mainTextureOffset += new Vector2 (0, 10f);
 			}
 		} else if (LevelManager.Instance.levelstate == LevelManager.LevelStates.LOAD) {
 			

@@ -42,12 +42,12 @@ namespace UnityEngine.EventSystems
 			return placed.FirstOrDefault(p => p.ui.activeInHierarchy && p.rect.Contains(position));
 		}
 
-		// A touch that begins on a UI object selects it and clicks it.
+		// A touch that begins on a UI object selects it and clicks it; a text can't be selected.
 		internal void Press(Vector2 position)
 		{
 			var hit = Hit(position);
 			if (!hit.ui) return;
-			currentSelectedGameObject = hit.ui;
+			currentSelectedGameObject = hit.ui.GetComponent<UnityEngine.UI.Text>() ? null : hit.ui;
 			hit.onClick?.Invoke();
 		}
 	}

@@ -155,6 +155,7 @@ public class GameTests : IDisposable
 		Play("wait 1");
 		Assert.InRange(laser.position.z, 50f, 60f);
 		Assert.Equal("0", Play("wait 1.1")["lasers"]);
+		Assert.Equal("24", Play("tap coinText")["ammo"]);
 	}
 
 	[Fact]
@@ -307,7 +308,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void AddOns_OnlyEveryThirdCallPlacesAndAmmoFollowsEightCoins()
+	public void AddOns_OnlyEveryThirdCallPlacesAmmoAfterEightCoinsAndASackAfterThreeMore()
 	{
 		Menu();
 		Func<string, int> placed = kind => Host.All<PowerUp>(p => p.isActive && p.name == kind + "Pickup").Count;
@@ -317,6 +318,8 @@ public class GameTests : IDisposable
 		Assert.Equal((8, 0), (placed("Coin"), placed("Ammo")));
 		for (int i = 0; i < 3; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
 		Assert.Equal((8, 1), (placed("Coin"), placed("Ammo")));
+		for (int i = 0; i < 12; i++) LevelManager.Instance.CallAddOn(Vector3.zero);
+		Assert.Equal((11, 1, 1), (placed("Coin"), placed("Ammo"), placed("Sack")));
 	}
 
 	[Fact]
