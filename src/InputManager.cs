@@ -170,11 +170,11 @@ public class InputManager : MonoBehaviour
 		return returnValue;
 	}
 
-	public bool GetRightPressed()
+	public bool GetLeftPressed()
 	{
 		return(buttonLeftPressed || ALTbuttonLeftPressed);
 	}
-	public bool GetLeftPressed()
+	public bool GetRightPressed()
 	{
 		return(buttonRightPressed || ALTbuttonRightPressed);
 	}

@@ -62,9 +62,9 @@ public class Player : MonoBehaviour , IPointerDownHandler, IPointerEnterHandler 
 			// Movimentação de Rolimã
 			if (InputManager.Instance.GetAccelerometer() != 0f) {
 				linearVector.x = torqueAcceleration * InputManager.Instance.GetAccelerometer() * Time.deltaTime;
-			}else if(InputManager.Instance.GetLeftPressed()){
-				linearVector.x += torqueAcceleration * Time.deltaTime;
 			}else if(InputManager.Instance.GetRightPressed()){
+				linearVector.x += torqueAcceleration * Time.deltaTime;
+			}else if(InputManager.Instance.GetLeftPressed()){
 				linearVector.x -= torqueAcceleration * Time.deltaTime;
 			}
 			// Allows at most 10 shots in each 3-second window, on top of the bullet count.
