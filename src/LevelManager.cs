@@ -51,11 +51,11 @@ public class LevelManager : MonoBehaviour {
 	private bool hasCreated;
 
 	private Player mplayer;
-	private List<Enemy> heremy;
+	private List<Enemy> enemies;
 	private List<PowerUp> coins;
 	private List<PowerUp> sacks;
 	private List<PowerUp> ammo;
-	private int heremylast;
+	private int enemieslast;
 	private int coinslast;
 	private int clockslast;
 	private int sackslast;
@@ -75,7 +75,7 @@ public class LevelManager : MonoBehaviour {
 		// Pooled objects are created at x = 50 so they start outside the play area until
 		// activated.
 		position = new Vector3 (50,0,0);
-		heremy = new List<Enemy> ();
+		enemies = new List<Enemy> ();
 		coins = new List<PowerUp> ();
 		sacks = new List<PowerUp> ();
 		ammo = new List<PowerUp> ();
@@ -89,7 +89,7 @@ public class LevelManager : MonoBehaviour {
 		// before spawning starts.
 		for (int x = 0; x < 19; x++) {
 			GameObject temp = Instantiate (enemys [randomenemy], position, Quaternion.identity) as GameObject;
-			heremy.Add (temp.GetComponent<Enemy> ());
+			enemies.Add (temp.GetComponent<Enemy> ());
 			randomenemy++;
 			if (randomenemy == enemys.Length) {
 				randomenemy = 0;
@@ -246,18 +246,18 @@ public class LevelManager : MonoBehaviour {
 				position = new Vector3 (callArray [randomarray].enemy_position [i], 0, spawndistance);
 				// Reuses the first inactive enemy of any type; randomenemy only picks the prefab
 				// when the pool must grow.
-				for(index = 0; index < heremy.Count;index++){
-					if(!heremy[index].isActive){
-						heremy[index].Activate(position,R_speed);
+				for(index = 0; index < enemies.Count;index++){
+					if(!enemies[index].isActive){
+						enemies[index].Activate(position,R_speed);
 						hasCreated = true;
 						break;
 					}
 				} 
 				if(!hasCreated){
 					GameObject temp = Instantiate (enemys[randomenemy],position, Quaternion.identity) as GameObject;
-					heremy.Add (temp.GetComponent<Enemy>());
-					index = heremy.Count-1;
-					heremy[index].Activate(position,R_speed);
+					enemies.Add (temp.GetComponent<Enemy>());
+					index = enemies.Count-1;
+					enemies[index].Activate(position,R_speed);
 				}
 				// At 0 coins the interval is 0.8 s; it reaches 0 near 9,000 coins, since
 				// ln(1+c/50) passes 5.33 around 9,000 coins.
@@ -289,12 +289,12 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	public void StopAllCars(){
-		foreach (Enemy x in heremy) {
+		foreach (Enemy x in enemies) {
 			x.stopCars();
 		}
 	}
 	public void initCars(){
-		foreach (Enemy x in heremy) {
+		foreach (Enemy x in enemies) {
 			x.init(350f);
 		}
 	}
