@@ -19,7 +19,7 @@ public class Enemy : MonoBehaviour
         wheelAcceleration = -speedAcceleration * 8.0f;
         // Turned around to face the player, since enemies drive toward negative z.
         transform.Rotate(0.0f, 180.0f, 0.0f);
-        Deativate();
+        Deactivate();
     }
 
     // Update is called once per frame
@@ -29,7 +29,7 @@ public class Enemy : MonoBehaviour
         {
             if(transform.position.z < LevelManager.disablerPoint)
             {
-                Deativate();
+                Deactivate();
                 return;
             }
 
@@ -52,7 +52,7 @@ public class Enemy : MonoBehaviour
         else if(LevelManager.Instance.levelstate == LevelManager.LevelStates.GAMEOVER
         && LevelManager.Instance.isStop == false)
         {
-            Deativate();
+            Deactivate();
         }
     }
 
@@ -65,7 +65,7 @@ public class Enemy : MonoBehaviour
     }
 
 
-    public void Deativate()
+    public void Deactivate()
     {
         isActive = false;
     }
@@ -76,7 +76,7 @@ public class Enemy : MonoBehaviour
 			// Speed and wheel spin drop to zero so the wreck stops in place; the coin is only
 			// given in the GAME state.
 			CallDestroy();
-			Deativate();
+			Deactivate();
 			Player.Instance.AddExpCoin();
 		}
     }
