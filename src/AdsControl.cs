@@ -69,8 +69,7 @@ public class AdsControl : MonoBehaviour
 
     public bool GetRewardAvailable()
     {
-        bool isAvailable = false;
-        return isAvailable; 
+        return false;
     }
     public void ShowRewardVideo()
     {

@@ -335,6 +335,6 @@ public class LevelManager : MonoBehaviour {
 		R_speed = R_primarySpeed + R_constGrow*Mathf.Log (1+ R_angularGrow,EulerNumber);
 		
 		
-		RoadController.SetSpeed (R_speed*1);
+		RoadController.SetSpeed (R_speed);
 	}
 }

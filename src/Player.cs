@@ -77,9 +77,9 @@ public class Player : MonoBehaviour , IPointerDownHandler, IPointerEnterHandler 
 					
 					// A shot fires only when the first touch begins over the UI element named
 					// "Ammo".
-					if (EventSystem.current.IsPointerOverGameObject (Input.GetTouch (0).fingerId) && EventSystem.current.currentSelectedGameObject != null && (EventSystem.current.currentSelectedGameObject).name == "Ammo" && shotsFired < 10 && bulletsperClip>0) {
+					if (EventSystem.current.IsPointerOverGameObject (Input.GetTouch (0).fingerId) && EventSystem.current.currentSelectedGameObject != null && EventSystem.current.currentSelectedGameObject.name == "Ammo" && shotsFired < 10 && bulletsperClip>0) {
 						Vector3 temp = new Vector3 (transform.position.x,transform.position.y,transform.position.z + transform.localScale.z/2);
-						GameObject tempcube = Instantiate (laser, temp,Quaternion.identity) as GameObject;
+						Instantiate (laser, temp,Quaternion.identity);
 						shotsFired++;
 						bulletsperClip--;
 						bulletsLeft = bulletsperClip;
@@ -104,7 +104,7 @@ public class Player : MonoBehaviour , IPointerDownHandler, IPointerEnterHandler 
 			linearVector.y += (Physics.gravity.y * Time.deltaTime);
 			// The tilt angle is the fraction of full steering: full input gives maxrotor, 10
 			// degrees.
-			transform.localRotation = Quaternion.Euler (0, 0, (maxrotor) * linearVector.x / (torqueAcceleration * Time.deltaTime));
+			transform.localRotation = Quaternion.Euler (0, 0, maxrotor * linearVector.x / (torqueAcceleration * Time.deltaTime));
 			foreach (GameObject p in F_Wheels)
 			{
 				p.transform.Rotate((wheelAcceleration * 100) * Time.deltaTime, 0f, 0f, Space.Self);

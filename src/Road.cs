@@ -34,7 +34,7 @@ public class Road : MonoBehaviour {
 
 		// Copies the material so changing its offset does not affect the shared asset.
 		mesh.material = new Material (mesh.material);
-		treeSpeed = (size/mesh.material.mainTextureScale.y)*1f;
+		treeSpeed = size/mesh.material.mainTextureScale.y;
 		for (index = 0;index < 14; index++) {
 			position = new Vector3(-8.5f,-3,350-index*20);
 			item = Instantiate(cactus, position,Quaternion.identity)as GameObject;
