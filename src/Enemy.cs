@@ -97,8 +97,8 @@ public class Enemy : MonoBehaviour
     {
         Vector3 position = transform.position;
 
-        // Puts the car back at z = 350, keeping its x and y.
-        position.Set(position.x, position.y, 350.0f);
+        // Puts the car back at z = zpos, keeping its x and y.
+        position.Set(position.x, position.y, zpos);
         transform.position = position;
         speedAcceleration = Mathf.Abs(speedAcceleration);
     }
