@@ -56,15 +56,13 @@ public class Preferences : MonoBehaviour {
 		
 		bool music = PlayerPrefs.HasKey(musickey);
 		int i=0;
-		bool score = true;
-		// The flag shares its name with the score array, so the array is reached through
-		// this.score.
-		for(i = 0; i < this.score.Length && score;i++){
+		bool scores = true;
+		for(i = 0; i < score.Length && scores;i++){
 			if(!PlayerPrefs.HasKey(scorekey+i.ToString())){
-				score =false;
+				scores =false;
 			}
 		}
-		return fx && music && score;
+		return fx && music && scores;
 	}
 	public void SaveConfigs(){
 		
