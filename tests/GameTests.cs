@@ -51,7 +51,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job01_SplashShowsTheBannerThenLoadsTheGame()
+	public void SplashShowsTheBannerThenLoadsTheGame()
 	{
 		var s = Play("wait 0.1");
 		Assert.Equal(("0", "banner"), (s["scene"], s["panels"]));
@@ -61,7 +61,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job02_MenuOpensSettingsShowsAdsRatesAndPlays()
+	public void MenuOpensSettingsShowsAdsRatesAndPlays()
 	{
 		var s = Menu();
 		Assert.Equal(("mainMenu", "menu"), (s["panels"], s["music"]));
@@ -75,7 +75,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job03_SettingsToggleAndSaveAndTheTutorialComesAndGoes()
+	public void SettingsToggleAndSaveAndTheTutorialComesAndGoes()
 	{
 		Menu("tap MainMenu_Settings", "tap Settings_FXON");
 		Assert.Contains("fxenabled=0", File.ReadAllText(prefs));
@@ -91,7 +91,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job04_ARoundStartsWithTheCarOnTheRoad()
+	public void ARoundStartsWithTheCarOnTheRoad()
 	{
 		var s = Round("wait 0.1");
 		Assert.Equal(("GAME", "GAME", "gamePlay", "0", "25", "level"), (s["main"], s["level"], s["panels"], s["coins"], s["ammo"], s["music"]));
@@ -101,7 +101,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job05_KeysAndTiltSteerWithinTheLimit()
+	public void KeysAndTiltSteerWithinTheLimit()
 	{
 		Round("press RightArrow", "wait 0.05");
 		Player p = Player.Instance;
@@ -116,7 +116,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job06_WavesComeInTheirLanesAndAreParkedBehind()
+	public void WavesComeInTheirLanesAndAreParkedBehind()
 	{
 		Round("press RightArrow", "wait 2.1");
 		List<Enemy> wave = Host.All<Enemy>(e => e.isActive);
@@ -131,7 +131,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job07_PickupsGiveCoinsAndBulletsAndGoBack()
+	public void PickupsGiveCoinsAndBulletsAndGoBack()
 	{
 		Round();
 		PlaceCoin();
@@ -146,7 +146,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job08_TheAmmoButtonFiresALaserThatFliesAndGoes()
+	public void TheAmmoButtonFiresALaserThatFliesAndGoes()
 	{
 		var s = Round("tap Ammo");
 		Assert.Equal(("24", "1"), (s["ammo"], s["lasers"]));
@@ -159,7 +159,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job09_AnEnemyBlastsOnTheHitAfterItsLives()
+	public void AnEnemyBlastsOnTheHitAfterItsLives()
 	{
 		Round();
 		Enemy enemy = Host.All<Enemy>(e => !e.isActive)[0];
@@ -177,7 +177,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job10_ACrashLeavesAWreckSavesTheScoreAndEndsTheRound()
+	public void ACrashLeavesAWreckSavesTheScoreAndEndsTheRound()
 	{
 		Round();
 		PlaceCoin();
@@ -194,7 +194,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job11_GameOverGoesBackAndTheNextRoundIsFresh()
+	public void GameOverGoesBackAndTheNextRoundIsFresh()
 	{
 		Round();
 		PlaceCoin();
@@ -207,7 +207,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job11_NoLeaderboardWithoutGameCenter()
+	public void NoLeaderboardWithoutGameCenter()
 	{
 		Round("wait 6");
 		Main.Instance.gameCenter = false;
@@ -216,7 +216,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job12_PauseShowsTheMenuAndAnAdAndPlayResumes()
+	public void PauseShowsTheMenuAndAnAdAndPlayResumes()
 	{
 		string x = Round("press RightArrow", "wait 0.1", "release RightArrow")["x"];
 		var s = Play("tap Pause");
@@ -226,7 +226,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job13_HomeReloadsTheSplashAndKeepsTheFirstAdsControl()
+	public void HomeReloadsTheSplashAndKeepsTheFirstAdsControl()
 	{
 		Round();
 		AdsControl first = AdsControl.Instance;
@@ -237,7 +237,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job14_SettingsAndScoresOutliveARestart()
+	public void SettingsAndScoresOutliveARestart()
 	{
 		Menu();
 		Assert.True(Preferences.Instance.fxEnabled);
@@ -252,7 +252,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job15_TheRoadScrollsWithCactiAndLitLampposts()
+	public void TheRoadScrollsWithCactiAndLitLampposts()
 	{
 		var s = Round("wait 1");
 		Road road = Host.Find<Road>();
@@ -268,7 +268,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job16_ThePaidVersionShowsNoAds()
+	public void ThePaidVersionShowsNoAds()
 	{
 		Menu();
 		AdsControl.Instance.PaidVersion = true;
@@ -278,7 +278,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void Job17_DesignRectsAreMappedToTheScreen()
+	public void DesignRectsAreMappedToTheScreen()
 	{
 		Menu();
 		Assert.Equal(new Rect(800, 736, 400, 200), GUIManager_Main.Instance.GUI_MainMenu_Start);
